@@ -98,7 +98,11 @@ public class GameTests
 		game.Run("wait 3.2", "touch " + Belly, "touch " + Belly, "wait 0.2");
 		Assert.StartsWith("Animations/punch/", game.Frame);
 
-		game.Run("touch " + Belly, "touch " + Belly, "wait 0.2");
+		// At the threshold the pet falls or punches at random; past it, it always falls.
+		game.Run("touch " + Belly, "wait 0.2");
+		for (int round = 0; round < 30 && game.Frame.Contains("falling"); round++)
+			game.Run("wait 1.5", "touch " + Belly, "touch " + Belly, "touch " + Belly, "wait 0.2");
+		game.Run("touch " + Belly, "wait 0.2");
 		Assert.StartsWith("Animations/falling/", game.Frame);
 	}
 
