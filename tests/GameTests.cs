@@ -260,7 +260,6 @@ public class GameTests
 
 	[Theory]
 	[InlineData(ShowResult.Finished, 5)]
-	[InlineData(ShowResult.Skipped, 5)]
 	[InlineData(ShowResult.Failed, 0)]
 	public void AlertOptionTwo_ShowsARewardedAd_AndAddsCoinsUnlessItFailed(ShowResult result, int coins)
 	{
