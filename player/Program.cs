@@ -79,7 +79,8 @@ public static class Program
 	/// <summary>Clicks a button as the event system would: active, interactable, on the top canvas.</summary>
 	public static void Tap(string name)
 	{
-		Button button = Engine.FindAll<Button>(TopCanvas()).FirstOrDefault(b => b.gameObject.name == name);
+		GameObject top = TopCanvas();
+		Button button = top ? Engine.FindAll<Button>(top).FirstOrDefault(b => b.gameObject.name == name) : null;
 		if (button == null || !button.gameObject.activeInHierarchy || !button.interactable)
 		{
 			Console.WriteLine($"no button {name} to tap");
@@ -101,7 +102,7 @@ public static class Program
 		EasyTouch.current = new Gesture();
 	}
 
-	private static GameObject TopCanvas() => Scenes.Canvases?.LastOrDefault(c => c.activeInHierarchy) ?? new GameObject("none");
+	private static GameObject TopCanvas() => Scenes.Canvases?.LastOrDefault(c => c.activeInHierarchy);
 
 	public static void Look()
 	{
@@ -112,6 +113,7 @@ public static class Program
 		}
 		Console.WriteLine("pet: " + (Scenes.Pet.sprite ? Scenes.Pet.sprite.texture.name : "nothing"));
 		Console.WriteLine("coins: " + (Scenes.CoinsText.gameObject.activeInHierarchy ? Scenes.CoinsText.text : "hidden"));
+		GameObject top = TopCanvas();
 		foreach (GameObject canvas in Scenes.Canvases.Where(c => c.activeInHierarchy))
 		{
 			RectTransform circle = Engine.FindAll<RectTransform>(canvas).FirstOrDefault(t => t.gameObject.name == "loading circle");
@@ -120,7 +122,7 @@ public static class Program
 			{
 				Text label = Scenes.Label(button);
 				string text = label && label.gameObject.activeInHierarchy ? $" \"{label.text}\"" : "";
-				bool tappable = button.interactable && canvas == TopCanvas();
+				bool tappable = button.interactable && canvas == top;
 				Console.WriteLine($"  {button.gameObject.name}{text}" + (tappable ? "" : " (not tappable)"));
 			}
 		}

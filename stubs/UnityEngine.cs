@@ -154,9 +154,6 @@ namespace UnityEngine
         internal static int frame;
         internal static double time, levelLoadTime;
 
-        /// <summary>The root objects of the loaded scene and those kept across loads.</summary>
-        public static IReadOnlyList<GameObject> Roots => roots;
-
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
         /// <summary>A prefab: an object kept out of the scene until Instantiate copies it in.</summary>
