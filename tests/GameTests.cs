@@ -202,6 +202,15 @@ public class GameTests
 		Assert.StartsWith("Animations/fetching/", game.Frame);
 	}
 
+	private static GameSession WithAlert(bool offline = false)
+	{
+		GameSession game = new GameSession(offline);
+		game.Run("wait 3.2");
+		GameEconomyManager.SharedGameEconomyManager.RemoveCoins(10);
+		game.Run("tap feed");
+		return game;
+	}
+
 	[Fact]
 	public void Feed_WithCoins_SpendsOneAndFeeds()
 	{
@@ -216,10 +225,7 @@ public class GameTests
 	[InlineData(true)]
 	public void Feed_WithoutCoins_StopsThePet_AndOffersTheAdOnlyWhenOneIsReady(bool offline)
 	{
-		using GameSession game = new GameSession(offline);
-		game.Run("wait 3.2");
-		GameEconomyManager.SharedGameEconomyManager.RemoveCoins(10);
-		game.Run("tap feed");
+		using GameSession game = WithAlert(offline);
 		Assert.Equal(0, game.Coins);
 		Assert.True(game.Canvas("alert").activeInHierarchy);
 		Assert.Equal(0f, game.Sound.volume);
@@ -232,15 +238,6 @@ public class GameTests
 	#endregion
 
 	#region Alert
-
-	private static GameSession WithAlert()
-	{
-		GameSession game = new GameSession();
-		game.Run("wait 3.2");
-		GameEconomyManager.SharedGameEconomyManager.RemoveCoins(10);
-		game.Run("tap feed");
-		return game;
-	}
 
 	[Fact]
 	public void AlertOptionOne_OpensTheCoinStore_WhoseCloseGivesThePetBack()
@@ -276,10 +273,8 @@ public class GameTests
 	[InlineData("cancel", true)]
 	public void AlertCancelAndClose_GiveThePetBack(string button, bool offline)
 	{
-		using GameSession game = new GameSession(offline);
-		game.Run("wait 3.2");
-		GameEconomyManager.SharedGameEconomyManager.RemoveCoins(10);
-		game.Run("tap feed", "tap " + button);
+		using GameSession game = WithAlert(offline);
+		game.Run("tap " + button);
 		Assert.False(game.Canvas("alert").activeInHierarchy);
 		Assert.Equal(1f, game.Sound.volume);
 		Assert.Equal(VoiceRepeater.ServiceStatus.Started, game.Voice.currentServiceStatus);
