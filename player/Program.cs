@@ -47,17 +47,31 @@ public static class Program
 		string[] word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (word.Length == 0) return;
 		Console.WriteLine("> " + line.Trim());
-		float Number(int i) => float.Parse(word[i], CultureInfo.InvariantCulture);
+		// The command's own words are read first: what is wrong with them is said, and the game never sees it.
+		float[] number;
+		AudioClip sound = null;
+		try
+		{
+			int needs = word[0] switch { "wait" or "tap" or "buy" or "say" => 1, "touch" => 2, "swipe" or "press" => 3, _ => 0 };
+			if (word.Length <= needs) throw new FormatException($"needs {needs} argument" + (needs > 1 ? "s" : ""));
+			number = word[0] is "tap" or "buy" or "say" ? null : word.Skip(1).Take(needs).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+			if (word[0] == "say")
+				sound = AudioClip.FromWav(Path.GetFileName(word[1]), File.ReadAllBytes(word[1])) ?? throw new FormatException($"{word[1]} is no WAV file");
+		}
+		catch (Exception e) when (e is FormatException or IOException or UnauthorizedAccessException)
+		{
+			Console.WriteLine($"{word[0]}: {e.Message}");
+			return;
+		}
 		switch (word[0])
 		{
-			case "wait": Wait(Number(1)); break;
+			case "wait": Wait(number[0]); break;
 			case "tap":
 			case "buy": Tap(word[1]); break;
-			case "touch": Touch(new Vector2(Number(1), Number(2)), 0, EasyTouch.EvtType.On_SimpleTap, EasyTouch.EvtType.None, EasyTouch.EvtType.None); break;
-			case "swipe": Touch(new Vector2(Number(1), Number(2)), Number(3), EasyTouch.EvtType.On_SwipeStart, EasyTouch.EvtType.On_Swipe, EasyTouch.EvtType.On_SwipeEnd); break;
-			case "press": Touch(new Vector2(Number(1), Number(2)), Number(3), EasyTouch.EvtType.On_LongTapStart, EasyTouch.EvtType.On_LongTap, EasyTouch.EvtType.On_LongTapEnd); break;
+			case "touch": Touch(new Vector2(number[0], number[1]), 0, EasyTouch.EvtType.On_SimpleTap, EasyTouch.EvtType.None, EasyTouch.EvtType.None); break;
+			case "swipe": Touch(new Vector2(number[0], number[1]), number[2], EasyTouch.EvtType.On_SwipeStart, EasyTouch.EvtType.On_Swipe, EasyTouch.EvtType.On_SwipeEnd); break;
+			case "press": Touch(new Vector2(number[0], number[1]), number[2], EasyTouch.EvtType.On_LongTapStart, EasyTouch.EvtType.On_LongTap, EasyTouch.EvtType.On_LongTapEnd); break;
 			case "say":
-				AudioClip sound = AudioClip.FromWav(Path.GetFileName(word[1]), File.ReadAllBytes(word[1]));
 				Microphone.Hear(sound);
 				Console.WriteLine($"microphone: hearing {word[1]} ({sound.length:0.00} s)");
 				break;

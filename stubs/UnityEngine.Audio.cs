@@ -33,9 +33,10 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Reads a PCM WAV file (8, 16 or 32 bit integers, or 32 bit floats).</summary>
+        /// <summary>Reads a PCM WAV file (8, 16 or 32 bit integers, or 32 bit floats); null if it is none.</summary>
         public static AudioClip FromWav(string name, byte[] wav)
         {
+            if (wav.Length < 12 || Encoding.ASCII.GetString(wav, 0, 4) != "RIFF" || Encoding.ASCII.GetString(wav, 8, 4) != "WAVE") return null;
             int channels = 1, rate = 44100, bits = 16, format = 1;
             for (int at = 12; at + 8 <= wav.Length; at += 8 + BitConverter.ToInt32(wav, at + 4) + (BitConverter.ToInt32(wav, at + 4) & 1))
             {
