@@ -331,7 +331,7 @@ public class GameCanvasContoller : MonoBehaviour {
 
 	private void HandleEarnCoinsAdvertisementShowResult(ShowResult result)
 	{
-		if(result != ShowResult.Failed)
+		if(result == ShowResult.Finished)
 		{
 			GameEconomyManager.SharedGameEconomyManager.AddCoins(coinsToBeGiveForWatchingAdvertisement);	
 		}

@@ -196,7 +196,7 @@ public class PetAnimationController : MonoBehaviour
 				if(potentialCurrentTouchRecord != null)
 				{
 					FrameAnimationRecord resultFrameAnimation = this.frameAnimationRecords[potentialCurrentTouchRecord.touchAnimation];
-					if(resultFrameAnimation.continuesTouchAnimation == null)
+					if(string.IsNullOrEmpty(resultFrameAnimation.continuesTouchAnimation))
 					{
 						this.SetNextPetAnimation(potentialCurrentTouchRecord.touchAnimation);
 					}
@@ -279,7 +279,10 @@ public class PetAnimationController : MonoBehaviour
 		while (true)
 		{
 			if(this.backgroundSpriteRenderer.sprite != null)
+			{
 				DestroyImmediate(this.backgroundSpriteRenderer.sprite.texture, true);
+				DestroyImmediate(this.backgroundSpriteRenderer.sprite, true);
+			}
 			
 			if(nextFrameAnimationRecord != null)
 			{
@@ -386,7 +389,7 @@ public class PetAnimationController : MonoBehaviour
 		for(int i = 0; i < animationRecords.frameAnimations.Length; i++)
 		{
 			this.frameAnimationRecords.Add(animationRecords.frameAnimations[i].animationName, animationRecords.frameAnimations[i]);
-			if(animationRecords.frameAnimations[i].soundFile != null &&
+			if(!string.IsNullOrEmpty(animationRecords.frameAnimations[i].soundFile) &&
 				!this.frameAnimationSoundRecords.ContainsKey(animationRecords.frameAnimations[i].animationName))
 			{
 				string soundFilePath = PetAnimationController.soundFolderName + "/" + animationRecords.frameAnimations[i].soundFile;
@@ -428,7 +431,7 @@ public class PetAnimationController : MonoBehaviour
 
 		/* Clear the punch count, only when we're not going to 
 		 * shorten the anim this allow the anim to finish */
-		if (this.nextFrameAnimationRecord.continuesTouchAnimation == null)
+		if (string.IsNullOrEmpty(this.nextFrameAnimationRecord.continuesTouchAnimation))
 		{
 			this.punchCount = 0;
 		}
@@ -478,7 +481,7 @@ public class PetAnimationController : MonoBehaviour
 			this.voiceRepeater.PauseService();
 		}
 
-		if(this.currentFrameAnimationRecord.soundFile != null)
+		if(!string.IsNullOrEmpty(this.currentFrameAnimationRecord.soundFile))
 		{
 			if(this.currentFrameAnimationRecord.animationName == pettingAnimationName)
 			{

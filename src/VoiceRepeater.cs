@@ -316,7 +316,7 @@ public class VoiceRepeater : MonoBehaviour
             totalSum += Mathf.Pow(this.data[i], 2);
         }
 
-        int totalSamples = max - lastSampleLips - 1;
+        int totalSamples = max - lastSampleLips;
 
         float rms = Mathf.Sqrt(totalSum / totalSamples);
 
@@ -394,6 +394,7 @@ public class VoiceRepeater : MonoBehaviour
                         this.audioSource.clip = AudioClip.Create(string.Empty, this.data.Count, 1, this.frequency, false);
                         this.audioSource.clip.SetData(this.data.ToArray(), 0);
 
+                        this.lastSampleLips = 0;
                         this.audioSource.Play();
                     }
                     
@@ -410,11 +411,11 @@ public class VoiceRepeater : MonoBehaviour
     {
         const float REFVALUE = 0.1f;
 
-        // After the capture deadline passes, reports one dB below dbMute instead of measuring; a
-        // deadline of 0 means no capture is being timed.
+        // After the capture deadline passes, reports three dB below dbMute, under the stop level,
+        // instead of measuring; a deadline of 0 means no capture is being timed.
         if (Time.time >= this.endTimeToTalking && this.endTimeToTalking != 0)
         {
-            return this.dbMute - 1;
+            return this.dbMute - 3;
         }
 
         float totalSum = 0;

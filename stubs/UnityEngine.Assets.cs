@@ -1,12 +1,14 @@
 /*
  * Stand-in for Unity's rendering and asset types (UnityEngine): Camera, Canvas, SpriteRenderer,
  * Sprite, Texture2D, TextAsset, Resources (files in the Resources folder beside the game's
- * assembly) and JsonUtility (System.Text.Json with fields). Nothing is drawn; a texture keeps the
- * resource path it was loaded from as its name, so the host can tell what is on screen.
+ * assembly) and JsonUtility (System.Text.Json with fields; as in Unity, no string field is left
+ * null). Nothing is drawn; a texture keeps the resource path it was loaded from as its name, so the
+ * host can tell what is on screen.
  */
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
@@ -86,6 +88,22 @@ namespace UnityEngine
     public static class JsonUtility
     {
         private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
+        public static T FromJson<T>(string json)
+        {
+            T result = JsonSerializer.Deserialize<T>(json, options);
+            NoNullStrings(result);
+            return result;
+        }
+
+        /// <summary>Unity's serializer has no null string: a field missing from the text reads as "".</summary>
+        private static void NoNullStrings(object value)
+        {
+            if (value is Array items)
+                foreach (object item in items) NoNullStrings(item);
+            else if (value != null)
+                foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (field.FieldType == typeof(string)) field.SetValue(value, field.GetValue(value) ?? "");
+                    else if (!field.FieldType.IsValueType) NoNullStrings(field.GetValue(value));
+        }
     }
 }

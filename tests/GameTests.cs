@@ -73,6 +73,10 @@ public class GameTests
 		game.Until(() => animations.Add(game.Frame.Split('/')[1]) && animations.Count == 2, 5);
 		Assert.Contains("idle_one", animations);
 		Assert.True(animations.Contains("idle_two") || animations.Contains("idle_three"));
+
+		Sprite shown = Scenes.Pet.sprite;
+		game.Run("wait 0.2");
+		Assert.False(shown);
 	}
 
 	#endregion
@@ -89,6 +93,9 @@ public class GameTests
 		Assert.Contains("speaker: 'ouch'", game.Run("touch " + Head, "wait 0.2"));
 		Assert.StartsWith("Animations/head/", game.Frame);
 		Assert.False(game.Shows("feed"));
+
+		game.Run("wait 1", "touch " + Belly, "touch " + Belly, "touch " + Head, "touch " + Head, "wait 0.2");
+		Assert.StartsWith("Animations/head/", game.Frame);
 	}
 
 	[Fact]
@@ -104,6 +111,9 @@ public class GameTests
 			game.Run("wait 1.5", "touch " + Belly, "touch " + Belly, "touch " + Belly, "wait 0.2");
 		game.Run("touch " + Belly, "wait 0.2");
 		Assert.StartsWith("Animations/falling/", game.Frame);
+
+		game.Run("wait 1.5", "touch " + Belly, "wait 0.2");
+		Assert.StartsWith("Animations/punch/", game.Frame);
 	}
 
 	[Fact]
@@ -171,6 +181,10 @@ public class GameTests
 		Say(voice);
 		game.Run("wait 0.2");
 		Assert.StartsWith("Animations/listening/", game.Frame);
+
+		// Talking on past the maximum time still ends the capture and plays it back.
+		Say(Tone(35, 0.5f));
+		Assert.True(game.Until(() => speaker.isPlaying, 33));
 	}
 
 	#endregion
@@ -258,7 +272,7 @@ public class GameTests
 	[Theory]
 	[InlineData(ShowResult.Finished, 5)]
 	[InlineData(ShowResult.Failed, 0)]
-	public void AlertOptionTwo_ShowsARewardedAd_AndAddsCoinsUnlessItFailed(ShowResult result, int coins)
+	public void AlertOptionTwo_ShowsARewardedAd_AndAddsCoinsOnlyWhenItFinished(ShowResult result, int coins)
 	{
 		using GameSession game = WithAlert();
 		Advertisement.result = result;
