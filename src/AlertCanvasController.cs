@@ -14,7 +14,7 @@ public class AlertCanvasController : MonoBehaviour {
   [SerializeField] private Button closeButton;
 
   #region Public Methods
-  #region Belt Creation
+  #region Show Methods
   /// <summary>
   /// Hides option two and the close button and shows cancel; the option one button is not touched
   /// here.

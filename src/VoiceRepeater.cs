@@ -347,11 +347,6 @@ public class VoiceRepeater : MonoBehaviour
     {
         if (this.readyToRecord)
         {
-            int startSample = this.posLastSample - 1;
-            if (startSample < 0)
-                startSample = 0;
-
-
             float dB = DetectVoice();
             if (!this.record)
             {
